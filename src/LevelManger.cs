@@ -201,7 +201,7 @@ public class LevelManger : MonoBehaviour
 		    	FlurryAd.Instance().ShowInterstitialAd();
 			}
 			
-			FlurryAd.Instance().LoadBannerAd(FlurryAd.BannerAdType.Full, FlurryAd.AdLayout.Bottom, false);
+			FlurryAd.Instance().LoadBannerAd(FlurryAd.BannerAdType.BANNERTYPE_BANNER, FlurryAd.AdLayout.ADLAYOUT_BOTTOM, false);
 		}
 		
 		if(players == "1Player")
