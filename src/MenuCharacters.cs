@@ -27,6 +27,8 @@ public class MenuCharacters : MonoBehaviour {
 	{
 		MenuMain.onePlayerSelected += OnePlayer;
 		MenuMain.twoPlayerSelected += TwoPlayer;
+		MenuMain.onePlayerSelected += WhosPlaying;
+		MenuMain.twoPlayerSelected += WhosPlaying;
 	}
 	
 	public void WhosPlaying ()
