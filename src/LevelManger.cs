@@ -108,7 +108,8 @@ public class LevelManger : MonoBehaviour
 		pSLeft.collider.enabled = false;
 		pSJump.collider.enabled = false;
 		
-		// This handler is added every time the scene starts and is never removed in this class.
+		// This handler is added every time the scene starts and removed in OnDestroy, so a shown ad
+		// counts once.
 		AdBuddizManager.didShowAd += DidShowAd;   
 		
 		// A stored "SoundFX" value of 1 means muted here, not on.
@@ -225,6 +226,11 @@ public class LevelManger : MonoBehaviour
 	void DidShowAd ()
 	{
 		PlayerPrefs.SetInt("Interstitial", PlayerPrefs.GetInt("Interstitial") + 1);
+	}
+	
+	void OnDestroy ()
+	{
+		AdBuddizManager.didShowAd -= DidShowAd;
 	}
 	
 	public void Rated () 

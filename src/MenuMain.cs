@@ -94,6 +94,11 @@ public class MenuMain : MonoBehaviour
 		PlayerPrefs.SetInt("Interstitial", PlayerPrefs.GetInt("Interstitial") + 1);
 	}
 	
+	void OnDestroy() 
+	{
+		AdBuddizManager.didShowAd -= DidShowAd;
+	}
+	
 	void Update() 
 	{
 		// Escape quits from the main menu, returns from either selection screen, and does nothing
