@@ -25,6 +25,12 @@ static class Play
 		return Get<UILabel>(name).text;
 	}
 
+	/// <summary>The ad service's part: AdBuddiz reports an ad that it showed.</summary>
+	public static void ShowAdBuddizAd()
+	{
+		((System.Action)typeof(AdBuddizManager).GetField("didShowAd", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))?.Invoke();
+	}
+
 	/// <summary>The scene that was loaded last.</summary>
 	public static string Scene => Engine.Output.FindLast(l => l.StartsWith("load ")).Substring(5);
 }
