@@ -155,6 +155,10 @@ public static class Scenes
 		two.basketDirection = 0;
 		two.oppDirection = 0;
 		level.callAI = two;
+
+		GameObject ball = Obj("Ball");
+		ball.AddComponent<BoxCollider>();
+		ball.AddComponent<Ball>().levelManager = level;
 	}
 
 	static PlayerControls Player(string name, string side, float x, VCDPadWithButtons dpad, GameObject[] characters, GameObject kickDust, UIPlaySound jumpSound, UIPlaySound dashSound)
