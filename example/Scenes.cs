@@ -155,6 +155,8 @@ public static class Scenes
 		two.basketDirection = 0;
 		two.oppDirection = 0;
 		level.callAI = two;
+		one.shooter = two;
+		two.shooter = one;
 
 		GameObject ball = Obj("Ball");
 		ball.AddComponent<BoxCollider>();

@@ -58,6 +58,10 @@ public class PlayerControls : MonoBehaviour {
 	private bool dashChance;
 	public GameObject blocker;
 	private GameObject tempChar;
+	public PlayerControls shooter;
+	private bool shooterRight;
+	private bool shooterLeft;
+	private bool shooterShot;
 
 	public UIPlaySound playJump;
 	public UIPlaySound playDash;
@@ -548,6 +552,11 @@ public class PlayerControls : MonoBehaviour {
 			}
 		}
 
+		// The computer on defense follows the shooter once the countdown is over.
+		if (!player && role == "Defense" && !LevelManger.counting) {
+			FollowShooter();
+		}
+
 		// Pressing both directions at once moves neither way. When faked is set, the input is
 		// reversed (facing and travel flip) until StopFake clears it.
 		if (moveRight == true && moveLeft == false && crouching == false) {
@@ -646,6 +655,33 @@ public class PlayerControls : MonoBehaviour {
 
 		velocity.y -= gravity * Time.deltaTime;
 		controller.Move(velocity * Time.deltaTime);
+	}
+
+	/// <summary>
+	/// Each new step of the shooter is followed once and fools the defender with a chance of
+	/// levelFake in 100. A crouch or a jump starts one defending jump for that shot.
+	/// </summary>
+	void FollowShooter () {
+		if (shooter.moveRight && !shooterRight) {
+			faked = Random.Range(0,100) < levelFake;
+			AIMoveRight();
+		}
+		else if (!shooter.moveRight && shooterRight) {
+			StopRight();
+		}
+		if (shooter.moveLeft && !shooterLeft) {
+			faked = Random.Range(0,100) < levelFake;
+			AIMoveLeft();
+		}
+		else if (!shooter.moveLeft && shooterLeft) {
+			StopLeft();
+		}
+		if ((shooter.crouching || shooter.airBorne) && !shooterShot) {
+			StartCoroutine("PrepareToJump");
+		}
+		shooterRight = shooter.moveRight;
+		shooterLeft = shooter.moveLeft;
+		shooterShot = shooter.crouching || shooter.airBorne;
 	}
 
 	/// <summary>
