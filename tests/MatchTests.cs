@@ -1,15 +1,10 @@
 using System.Linq;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 public class MatchTests
 {
-	static LevelManger Level => Play.Get<LevelManger>("Level Manager");
-
-	static PlayerControls One => Play.Get<PlayerControls>("Player One");
-
-	static PlayerControls Two => Play.Get<PlayerControls>("Player Two");
-
 	[Fact]
 	public void RoundSetupGivesRolesCharactersAndLevels()
 	{

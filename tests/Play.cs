@@ -45,6 +45,12 @@ static class Play
 		return Engine.Find(name).GetComponent<T>();
 	}
 
+	public static LevelManger Level => Get<LevelManger>("Level Manager");
+
+	public static PlayerControls One => Get<PlayerControls>("Player One");
+
+	public static PlayerControls Two => Get<PlayerControls>("Player Two");
+
 	public static string Text(string name)
 	{
 		return Get<UILabel>(name).text;

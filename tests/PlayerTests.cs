@@ -1,14 +1,11 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 public class PlayerTests
 {
-	static PlayerControls One => Play.Get<PlayerControls>("Player One");
-
-	static PlayerControls Two => Play.Get<PlayerControls>("Player Two");
-
 	static void Tap(string method)
 	{
 		Engine.Find("Player One").SendMessage(method);
