@@ -115,7 +115,6 @@ public class MatchTests
 		Assert.Contains("flurry event Lazy Panda Win=0", Engine.Output);
 
 		Play.Match("TwoScore", 4, "RateMe", 2, "GameSessionPerDay", 1);
-		Level.basket.SetActive(false);
 		Engine.Find("One Blocker").SetActive(true);
 		Play.Touch("One Blocker");
 		Assert.False(Level.win);
@@ -128,6 +127,7 @@ public class MatchTests
 		// The interstitial waits for every third session and stops at three a day.
 		Play.Match("OneScore", 4, "GameSessionPerDay", 2);
 		Play.Touch("Basket");
+		Assert.DoesNotContain("flurry show interstitial", Engine.Output);
 		Play.Match("OneScore", 4, "GameSessionPerDay", 4, "Interstitial", 3);
 		Play.Touch("Basket");
 		Assert.DoesNotContain("flurry show interstitial", Engine.Output);
