@@ -16,10 +16,11 @@ public class Ball : MonoBehaviour
 		}
 		// Odd rounds make player one the shooter.
 		bool oneShoots = LevelManger.round % 2 == 1;
+		PlayerBlocker blocker = other.GetComponent<PlayerBlocker>();
 		if (other.gameObject == levelManager.basket) {
 			Point(oneShoots ? "OneScore" : "TwoScore");
 		}
-		else if (other.GetComponent<PlayerBlocker>() != null && other.GetComponent<PlayerBlocker>().objectType == "Blocker") {
+		else if (blocker != null && blocker.objectType == "Blocker") {
 			Point(oneShoots ? "TwoScore" : "OneScore");
 		}
 	}
