@@ -51,6 +51,14 @@ public static class Scenes
 		return button;
 	}
 
+	/// <summary>A jump button, whose "Label" child reads Shoot or Block.</summary>
+	static GameObject JumpButton(string name, GameObject parent)
+	{
+		GameObject button = Button(name, parent);
+		Label("Label", button);
+		return button;
+	}
+
 	static void MenuMain()
 	{
 		MenuMain menu = Obj("MenuMain").AddComponent<MenuMain>();
@@ -121,20 +129,17 @@ public static class Scenes
 		level.p1Panel = Obj("P1 Panel");
 		level.p1Left = Button("P1 Left", level.p1Panel);
 		level.p1Right = Button("P1 Right", level.p1Panel);
-		level.p1Jump = Button("P1 Jump", level.p1Panel);
-		Label("Label", level.p1Jump);
+		level.p1Jump = JumpButton("P1 Jump", level.p1Panel);
 		level.p1DPad = Obj("P1 DPad", level.p1Panel);
 		level.p2Panel = Obj("P2 Panel");
 		level.p2Left = Button("P2 Left", level.p2Panel);
 		level.p2Right = Button("P2 Right", level.p2Panel);
-		level.p2Jump = Button("P2 Jump", level.p2Panel);
-		Label("Label", level.p2Jump);
+		level.p2Jump = JumpButton("P2 Jump", level.p2Panel);
 		level.p2DPad = Obj("P2 DPad", level.p2Panel);
 		level.pSPanel = Obj("PS Panel");
 		level.pSLeft = Button("PS Left", level.pSPanel);
 		level.pSRight = Button("PS Right", level.pSPanel);
-		level.pSJump = Button("PS Jump", level.pSPanel);
-		Label("Label", level.pSJump);
+		level.pSJump = JumpButton("PS Jump", level.pSPanel);
 
 		GameObject[] characters = new GameObject[8];
 		string[] names = { "Lazy Panda", "Your Little Brother", "3 Points Lion", "Clone Cat", "Bad Eye Bear", "Smooth Fox", "Alien Cactor", "Galaxy Skeleton" };
