@@ -31,6 +31,9 @@ public class Ball : MonoBehaviour
 		LevelManger.counting = true;
 		PlayerPrefs.SetInt(scorer, PlayerPrefs.GetInt(scorer) + 1);
 		if (PlayerPrefs.GetInt(scorer) >= LevelManger.gamePoint) {
+			// The labels stop refreshing once the game is over, so they take the final score first.
+			levelManager.oneScoreSpr.text = string.Empty + PlayerPrefs.GetInt("OneScore");
+			levelManager.twoScoreSpr.text = string.Empty + PlayerPrefs.GetInt("TwoScore");
 			levelManager.gameOver = true;
 			levelManager.win = PlayerPrefs.GetInt("OneScore") > PlayerPrefs.GetInt("TwoScore");
 			levelManager.HideControls();

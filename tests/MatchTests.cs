@@ -98,6 +98,7 @@ public class MatchTests
 		Assert.Equal(3, PlayerPrefs.GetInt("Round"));
 		Engine.Run(1f);
 		Assert.False(Level.p1DPad.activeSelf);
+		Assert.Equal(("5", "0"), (Play.Text("Score One"), Play.Text("Score Two")));
 	}
 
 	[Fact]
