@@ -31,6 +31,14 @@ public class MenuCharacters : MonoBehaviour {
 		MenuMain.twoPlayerSelected += WhosPlaying;
 	}
 	
+	private void OnDestroy ()
+	{
+		MenuMain.onePlayerSelected -= OnePlayer;
+		MenuMain.twoPlayerSelected -= TwoPlayer;
+		MenuMain.onePlayerSelected -= WhosPlaying;
+		MenuMain.twoPlayerSelected -= WhosPlaying;
+	}
+	
 	public void WhosPlaying ()
 	{
 		if(menuMainVar.currentMenu == "1Player")
