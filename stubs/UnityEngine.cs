@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static void Load(string scene)
 		{
 			Print("load " + scene);
-			foreach (GameObject go in all.ToList()) if (!go.Root.persistent) Object.Destroy(go);
+			foreach (GameObject go in all.ToList()) if (!go.destroyed && !go.Root.persistent) Object.Destroy(go);
 			int first = all.Count;
 			building++;
 			SceneBuilder(scene);
@@ -261,7 +261,14 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
+		GameObject owner;
+
+		/// <summary>As in the engine, the object of a destroyed component can't be reached.</summary>
+		public GameObject gameObject
+		{
+			get => owner.destroyed ? throw new MissingReferenceException("The object of " + GetType().Name + " has been destroyed.") : owner;
+			internal set => owner = value;
+		}
 		public Transform transform => gameObject.transform;
 		public Collider collider => gameObject.collider;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
@@ -373,6 +380,11 @@ namespace UnityEngine
 		public bool isPlaying = true;
 
 		public void Stop() { isPlaying = false; }
+	}
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class WaitForSeconds

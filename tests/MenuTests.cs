@@ -126,6 +126,7 @@ public class MenuTests
 	public void OnePlayerLocksOnlyPlayerOneAndTwoPlayersLockBoth()
 	{
 		Play.Start("MenuMain");
+		Engine.Frame();
 		PlayerPrefs.SetInt("LionResult2", 1);
 		PlayerPrefs.SetInt("FoxResult", 2);
 		int[] locked = { 2, 5, 7, 8 };
@@ -145,6 +146,20 @@ public class MenuTests
 		}
 		Assert.Equal("PLAYER 2", Play.Text("Title Opponent"));
 		Assert.False(Engine.Find("Star 1").activeSelf || Engine.Find("Star 3").activeSelf);
+
+		// Back from a match, the new menu's slots lock and show the title alike.
+		Engine.Frame();
+		Engine.Find("MenuMain").SendMessage("StartGame");
+		Engine.Run(3.1f);
+		Engine.Press(KeyCode.Escape);
+		Engine.Run(3.1f);
+		Assert.Equal("MenuMain", Play.Scene);
+		Engine.Find("MenuMain").SendMessage("OnePlayer");
+		for (int i = 1; i <= 8; i++) {
+			Assert.Equal(locked.Contains(i), Slot("Player1", i).locked);
+			Assert.False(Slot("Opponent", i).locked);
+		}
+		Assert.Equal("OPPONENT", Play.Text("Title Opponent"));
 	}
 
 	[Fact]
