@@ -334,7 +334,7 @@ public class PlayerControls : MonoBehaviour {
 		}
 
 		// This adds a role bonus to the base moveSpeed of 20. For example, offense at levelSpeed 2
-		// gives 27 and defense at levelSpeed 3 gives 29. Level 4 matches no branch and keeps 20.
+		// gives 27 and defense at levelSpeed 3 gives 29. Levels 3 and 4 share one bonus.
 		if (role == "Offense"){
 			if (levelSpeed == 0){
 				moveSpeed = moveSpeed + 4;
@@ -345,7 +345,7 @@ public class PlayerControls : MonoBehaviour {
 			else if (levelSpeed == 2){
 				moveSpeed = moveSpeed + 7;
 			}
-			else if (levelSpeed == 3){
+			else if (levelSpeed == 3 || levelSpeed == 4){
 				moveSpeed = moveSpeed + 10;
 			}
 		}
@@ -359,7 +359,7 @@ public class PlayerControls : MonoBehaviour {
 			else if (levelSpeed == 2){
 				moveSpeed = moveSpeed + 6;
 			}
-			else if (levelSpeed == 3){
+			else if (levelSpeed == 3 || levelSpeed == 4){
 				moveSpeed = moveSpeed + 9;
 			}
 			// This runs after the levels were set in Awake, so it overrides any character-specific
@@ -642,9 +642,10 @@ public class PlayerControls : MonoBehaviour {
 			StartCoroutine(StopJump());
 		}
 
-		// While airborne, horizontal movement continues at normal speed whatever the crouch state.
+		// While airborne, horizontal movement continues at normal speed whatever the crouch state:
+		// the branches above move a player who isn't crouching, and this one a crouching one.
 		// StopRight and StopLeft leave the move flags set until landing.
-		if (airBorne == true){
+		if (airBorne == true && crouching == true){
 			if (moveRight == true){
 				transform.Translate (Vector3.right * moveSpeed * Time.deltaTime);
 			}

@@ -31,6 +31,11 @@ public class MatchTests
 		Assert.Equal((-22.5f, 1f), (Level.basket.transform.position.x, Level.basket.transform.localScale.x));
 		Assert.Equal(("Defense", "Offense", 30f), (One.role, Two.role, Two.moveSpeed));
 		Assert.Equal(new[] { 3, 3, 2 }, new[] { Two.levelSpeed, Two.levelReact, Two.levelDash });
+
+		// The top speed level keeps the bonus of level 3.
+		Play.Begin("manualAI2", "Galaxy Skeleton");
+		Engine.Frame();
+		Assert.Equal((4, 29f), (Two.levelSpeed, Two.moveSpeed));
 	}
 
 	[Fact]
