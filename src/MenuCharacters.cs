@@ -492,13 +492,11 @@ public class MenuCharacters : MonoBehaviour {
 	/// </summary>
 	private void Selected ()
 	{
-		BoxCollider col = collider as BoxCollider;
-		col.enabled = true;
+		collider.enabled = true;
 	}
 	
 	private void Deselect ()
 	{
-		BoxCollider col = collider as BoxCollider;
-		col.enabled = false;
+		collider.enabled = false;
 	}
 }
