@@ -328,10 +328,6 @@ public class PlayerControls : MonoBehaviour {
 				player = true;
 			}
 		}
-		if(score == 0)
-		{
-			score = 0;
-		}
 
 		// This adds a role bonus to the base moveSpeed of 20. For example, offense at levelSpeed 2
 		// gives 27 and defense at levelSpeed 3 gives 29. Levels 3 and 4 share one bonus.
