@@ -807,20 +807,20 @@ public class PlayerControls : MonoBehaviour {
 			// The int range 0 to 100 has 101 values. For example, levelDash 2 dashes when the roll
 			// is 0 to 9, a 10/101 chance. Level 0 never dashes.
 			int randomDash = Random.Range(0,101);
-			int dashChance = 0;
+			int dashOdds = 0;
 			if (levelDash == 1){
-				dashChance = 3;
+				dashOdds = 3;
 			}
 			else if (levelDash == 2){
-				dashChance = 10;
+				dashOdds = 10;
 			}
 			else if (levelDash == 3){
-				dashChance = 15;
+				dashOdds = 15;
 			}
 			else if (levelDash == 4){
-				dashChance = 25;
+				dashOdds = 25;
 			}
-			if (randomDash < dashChance) {
+			if (randomDash < dashOdds) {
 				// The dash is skipped while the opposite direction is held, but StopDash still
 				// runs and plays its sound and dust.
 				if (moveLeft == false) {
@@ -839,20 +839,20 @@ public class PlayerControls : MonoBehaviour {
 	public void AIMoveLeft () {
 		if (controller.isGrounded && !crouching && !jumping) {
 			int randomDash = Random.Range(0,101);
-			int dashChance = 0;
+			int dashOdds = 0;
 			if (levelDash == 1){
-				dashChance = 3;
+				dashOdds = 3;
 			}
 			else if (levelDash == 2){
-				dashChance = 10;
+				dashOdds = 10;
 			}
 			else if (levelDash == 3){
-				dashChance = 15;
+				dashOdds = 15;
 			}
 			else if (levelDash == 4){
-				dashChance = 25;
+				dashOdds = 25;
 			}
-			if (randomDash < dashChance) {
+			if (randomDash < dashOdds) {
 				if (moveRight == false) {
 					dash = true;
 				}			
